@@ -39,13 +39,46 @@ public static class Program
         switch (w[0])
         {
             case "run": Frames((int)Math.Round(N(w[1]) * 60)); break;
+            case "tap":
+                StandIn.Press(N(w[1]), N(w[2]));
+                StandIn.Frame();
+                StandIn.Release(N(w[1]), N(w[2]));
+                StandIn.Frame();
+                break;
+            case "swipe":
+                float x1 = N(w[1]), y1 = N(w[2]), x2 = N(w[3]), y2 = N(w[4]);
+                StandIn.Press(x1, y1);
+                StandIn.Frame();
+                for (int i = 1; i <= 5; i++)
+                {
+                    StandIn.Drag(x1 + (x2 - x1) * i / 5, y1 + (y2 - y1) * i / 5);
+                    StandIn.Frame();
+                }
+                StandIn.Release(x2, y2);
+                StandIn.Frame();
+                break;
+            case "tilt": StandIn.Tilt(N(w[1]), N(w[2])); break;
             case "key": StandIn.Key(Enum.Parse<KeyCode>(w[1])); Frames(2); break;
             case "look":
-                foreach (var l in StandIn.Drawn) shown.AppendLine(l);
+                if (w.Length > 1) shown.AppendLine(Look(line.Substring(5).Trim()));
+                else foreach (var l in StandIn.Drawn) shown.AppendLine(l);
                 break;
             default: return "unknown command: " + line + Environment.NewLine;
         }
         return shown + NewLog();
+    }
+
+    // One object as the editor's inspector would show it.
+    static string Look(string name)
+    {
+        if (!Scenes.Made.TryGetValue(name, out var g) || !g) return "no " + name;
+        var t = g.transform;
+        var s = $"{name}: active {g.activeInHierarchy}, position {t.position}, rotation {t.rotation.eulerAngles}, scale {t.localScale}";
+        if (g.rigidbody) s += $", velocity {g.rigidbody.velocity}";
+        var r = g.renderer;
+        if (r) s += $", renderer {(r.enabled ? "enabled" : "disabled")}, texture {(r.material.mainTexture ? r.material.mainTexture.name : "none")}, color {r.material.color}, offset {r.material.mainTextureOffset}";
+        if (g.audio) s += $", volume {g.audio.volume:0.##}";
+        return s;
     }
 
     static float N(string s) => float.Parse(s, CultureInfo.InvariantCulture);

@@ -18,6 +18,7 @@ static class Scenes
             Make("ballRollingSoundObj").AddComponent<AudioSource>();
         };
         StandIn.Scenes["mainMenu"] = MainMenu;
+        for (int n = 1; n <= 65; n++) StandIn.Scenes["level" + n] = () => { };
     }
 
     static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)

@@ -81,11 +81,7 @@ namespace UnityEngine
             Degrees(Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y))),
             Degrees(Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z))));
 
-        static float Degrees(double radians)
-        {
-            float d = (float)(radians * 180 / Math.PI);
-            return d < 0 ? d + 360 : d;
-        }
+        static float Degrees(double radians) => ((float)(radians * 180 / Math.PI) + 360) % 360;
     }
 
     public struct Matrix4x4

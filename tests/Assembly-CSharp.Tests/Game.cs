@@ -8,10 +8,24 @@ static class Game
 
     public static string Drawn => string.Join("\n", StandIn.Drawn);
 
-    // From a fresh start, past the splash and startup scenes to the main menu.
-    public static void ToMainMenu()
+    // From a fresh start, past the splash and startup scenes to the main menu; `before` runs
+    // before the main menu starts, as a former session's stored prefs would.
+    public static void ToMainMenu(System.Action before = null)
     {
         Program.Start();
+        before?.Invoke();
         Do("key Space", "run 1");
+    }
+
+    // A tap on level slot n, on its page of the level select.
+    public static string TapSlot(int n) => Do($"tap {220 + 320 * ((n - 1) % 3)} {128 + 192 * ((n - 1) % 9 / 3)}", "run 0.1");
+
+    public static int SeedThatPromptsToRate()
+    {
+        for (int seed = 0; ; seed++)
+        {
+            Random.seed = seed;
+            if (Random.Range(0, 23) == 10) return seed;
+        }
     }
 }
