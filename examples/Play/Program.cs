@@ -58,6 +58,11 @@ public static class Program
                 StandIn.Frame();
                 break;
             case "tilt": StandIn.Tilt(N(w[1]), N(w[2])); break;
+            case "pause":
+            case "resume":
+                StandIn.ApplicationPause(w[0] == "pause");
+                StandIn.Frame();
+                break;
             case "key": StandIn.Key(Enum.Parse<KeyCode>(w[1])); Frames(2); break;
             case "look":
                 if (w.Length > 1) shown.AppendLine(Look(line.Substring(5).Trim()));

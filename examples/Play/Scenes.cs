@@ -18,7 +18,7 @@ static class Scenes
             Make("ballRollingSoundObj").AddComponent<AudioSource>();
         };
         StandIn.Scenes["mainMenu"] = MainMenu;
-        for (int n = 1; n <= 65; n++) StandIn.Scenes["level" + n] = () => { };
+        for (int n = 1; n <= 65; n++) StandIn.Scenes["level" + n] = Level;
     }
 
     static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
@@ -44,5 +44,55 @@ static class Scenes
             Make("thumb", slot.transform).AddComponent<Renderer>();
             Make("lock", slot.transform).AddComponent<Renderer>();
         }
+    }
+
+    const int WallLayer = 8;
+
+    // A box collider scaled to the given size.
+    static GameObject Box(string name, float x, float y, float z, float width, float height, float depth, bool trigger = false)
+    {
+        var g = Make(name, null, x, y, z);
+        g.transform.localScale = new Vector3(width, height, depth);
+        g.AddComponent<BoxCollider>().isTrigger = trigger;
+        return g;
+    }
+
+    static GameObject Wall(string name, float x, float y, float z, float width, float height, float depth)
+    {
+        var g = Box(name, x, y, z, width, height, depth);
+        g.tag = "wallTag";
+        g.layer = WallLayer;
+        return g;
+    }
+
+    // One demo layout for every level: a floor from -10 to 10 (top at y = 0) with a hole trench
+    // along its -x side and a water trench along its -z side (bottoms at y = -2), walled round;
+    // the ball spawns at the centre. What a tilt reaches is in the README.
+    static void Level()
+    {
+        Make("level");
+        var camParent = Make("camParent");
+        Make("Main Camera", camParent.transform, 0, 15, -10).AddComponent<Camera>();
+
+        Wall("floor", 1.5f, -1, 1.5f, 17, 2, 17);
+        Wall("base", 0, -3.5f, 0, 24, 3, 24);
+        Wall("wallWest", -11, -0.5f, 0, 2, 5, 24);
+        Wall("wallEast", 11, -0.5f, 0, 2, 5, 24);
+        Wall("wallNorth", 0, -0.5f, 11, 20, 5, 2);
+        Wall("wallSouth", 0, -0.5f, -11, 20, 5, 2);
+        Box("bottomTrigger", -8.5f, -1.5f, 0, 3, 1, 20, true);
+        Box("waterTrigger", 1.5f, -1.5f, -8.5f, 17, 1, 3, true);
+        Box("smallBallTrigger", -2, 0.5f, 0, 1, 1, 1, true);
+        Box("bigBallTrigger", -4.5f, 0.5f, 0, 1, 1, 1, true);
+        Box("CannonBall", 3, 0.5f, -3, 1, 1, 1, true);
+        Box("lastTrigger", 8, 0.5f, 0, 2, 1, 4);
+
+        var ball = Make("ball", null, 0, 0.25f, 0);
+        ball.tag = "ballTag";
+        ball.AddComponent<Rigidbody>();
+        ball.AddComponent<SphereCollider>().radius = 0.25f;
+        ball.AddComponent<AudioSource>();
+        ball.AddComponent<ballScript>().layerMask = 1 << WallLayer;
+        foreach (var child in new[] { "mesh", "ballPlane", "shadow-ball", "trail" }) Make(child, ball.transform).AddComponent<Renderer>();
     }
 }

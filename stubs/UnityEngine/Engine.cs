@@ -155,6 +155,7 @@ namespace UnityEngine
 
         static void Remove(GameObject g)
         {
+            if (g.destroyed) return;
             foreach (var child in objects.Where(c => c.transform.parent == g.transform).ToList()) Remove(child);
             objects.Remove(g);
             g.destroyed = true;

@@ -58,11 +58,13 @@ namespace UnityEngine
         static string Quote(string text) => "\"" + text.Replace("\n", "\\n") + "\"";
         static string Shown(string text, GUIStyle style) => text == "" && style?.normal.background ? $"[{style.normal.background.name}]" : Quote(text);
 
+        static int Pixel(float f) => (int)Math.Round(f);
+
         static Rect Draw(string kind, string what, Rect r)
         {
             Vector3 a = matrix.MultiplyPoint3x4(new Vector3(r.x, r.y, 0)), b = matrix.MultiplyPoint3x4(new Vector3(r.x + r.width, r.y + r.height, 0));
             var screen = new Rect(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Abs(b.x - a.x), Math.Abs(b.y - a.y));
-            StandIn.Drawn.Add($"{kind} {what} {screen.x:0},{screen.y:0} {screen.width:0}x{screen.height:0}" + (color.a == 0 ? " hidden" : ""));
+            StandIn.Drawn.Add($"{kind} {what} {Pixel(screen.x)},{Pixel(screen.y)} {Pixel(screen.width)}x{Pixel(screen.height)}" + (color.a == 0 ? " hidden" : ""));
             return screen;
         }
     }

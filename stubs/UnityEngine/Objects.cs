@@ -154,7 +154,8 @@ namespace UnityEngine
 
     public sealed class AudioSource : Component
     {
-        public float volume = 1;
+        float level = 1;
+        public float volume { get => level; set => level = Math.Clamp(value, 0, 1); }
         public bool isPlaying => false;
         public void PlayOneShot(AudioClip clip) => StandIn.Log.Add("sound " + clip.name);
     }

@@ -17,6 +17,17 @@ static class Game
         Do("key Space", "run 1");
     }
 
+    // Through the level select's first slot and its Play button into level1.
+    public static void ToLevel(System.Action before = null)
+    {
+        ToMainMenu(before);
+        Do("tap 700 270", "run 0.5");
+        TapSlot(1);
+        Do("tap 865 457", "run 0.1");
+    }
+
+    public static Rigidbody Ball => GameObject.Find("ball").rigidbody;
+
     // A tap on level slot n, on its page of the level select.
     public static string TapSlot(int n) => Do($"tap {220 + 320 * ((n - 1) % 3)} {128 + 192 * ((n - 1) % 9 / 3)}", "run 0.1");
 
