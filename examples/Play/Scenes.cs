@@ -94,5 +94,59 @@ static class Scenes
         ball.AddComponent<AudioSource>();
         ball.AddComponent<ballScript>().layerMask = 1 << WallLayer;
         foreach (var child in new[] { "mesh", "ballPlane", "shadow-ball", "trail" }) Make(child, ball.transform).AddComponent<Renderer>();
+        LevelScripts();
+    }
+
+    static GameObject Shown(string name, float x, float y, float z)
+    {
+        var g = Make(name, null, x, y, z);
+        g.AddComponent<Renderer>();
+        return g;
+    }
+
+    // One working set of each level script, wired as a scene would wire it.
+    static void LevelScripts()
+    {
+        var laser = Shown("laser", 0, 0.5f, -3);
+        var door1 = Make("door1", null, 0, 1, 6);
+        door1.AddComponent<Animation>();
+        var button = Make("switchButton", null, 0, 0, 3);
+        button.AddComponent<Animation>();
+        var doorSwitch = Box("doorSwitch1", 0, 0.5f, 3, 1, 1, 1, true).AddComponent<doorSwitch>();
+        doorSwitch.laserObject = laser;
+        doorSwitch.buttonObject = button;
+        doorSwitch.objToDisable = Shown("barrier", 0, 1, 5);
+        Box("laserDoorClose", 0, 0.5f, -3, 1, 1, 1, true).AddComponent<laserDoorClose>().laserObject = laser;
+        Box("checkpoint", -3, 0.5f, 3, 1, 1, 1, true).AddComponent<checkpoint>();
+        var door2 = Make("door2", null, 6, 1, 6);
+        door2.AddComponent<Animation>();
+        Box("opener2", 4, 0.5f, 4, 1, 1, 1, true).AddComponent<DoorTrigger>().doorToOpen = door2;
+        Box("fan", 3, 0.5f, 0, 2, 1, 2, true).AddComponent<fanTrigger>().forceDir = new Vector3(0, 0, 30);
+
+        Shown("pulse", -5, 1, 8).AddComponent<PulseAlpha>();
+        Shown("bizli", -3, 1, 8).AddComponent<bizliAnim>();
+        Make("rotator", null, 3, 1, 8).AddComponent<rotateObject>().rotationDir = new Vector3(0, 30, 0);
+        Shown("scroller", 5, 1, 8).AddComponent<scrollTexture>().scrollDir = new Vector2(1, 0);
+        GameObject.Find("level").AddComponent<raycastCol>().layerMask = 1 << WallLayer;
+
+        // East of the walls, eight pens: four boxes beside their pools, four balls beside their
+        // slots. The tilt pushes each (rigidBox) toward the pool or slot at its -z end.
+        Wall("penFloor", 30.5f, -0.5f, 0, 26, 1, 11);
+        Wall("penNorth", 30.5f, 0.5f, 5, 26, 3, 1);
+        Wall("penSouth", 30.5f, 0.5f, -5, 26, 3, 1);
+        for (int i = 0; i <= 8; i++) Wall("penSide", 18.5f + 3 * i, 0.5f, 0, 1, 3, 9);
+        for (int i = 0; i < 8; i++)
+        {
+            float x = 20 + 3 * i;
+            var item = i < 4 ? Box($"Box{i + 1}-col", x, 0.5f, 2.5f, 1, 1, 1) : Make($"rigid_{i - 3}", null, x, 0.25f, 2.5f);
+            if (i >= 4) item.AddComponent<SphereCollider>().radius = 0.25f;
+            item.AddComponent<Rigidbody>();
+            item.AddComponent<rigidBox>();
+            var pool = Box(i < 4 ? $"pool{i + 1}" : $"slot{i - 3}", x, 0.5f, -3.5f, 2, 1, 2, true);
+            if (i < 4) pool.AddComponent<WaterTrigger>();
+            else pool.AddComponent<BallCounterTrigger>();
+        }
+        Shown("electric", 24.5f, 1, -4);
+        Make("anim-ground", null, 36.5f, 0, -4).AddComponent<Animation>();
     }
 }
