@@ -95,7 +95,6 @@ namespace UnityEngine
             // 3. time
             double dt = 1.0 / 60 * Time.timeScale;
             now += dt;
-            Time.deltaTime = (float)dt;
 
             // 4. fixed steps
             while (fixedNow + 0.02 <= now + 1e-9)
