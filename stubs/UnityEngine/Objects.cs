@@ -195,22 +195,26 @@ namespace UnityEngine
         public bool isTrigger;
         internal virtual Vector3 Center => transform.position;
         internal virtual Vector3 HalfSize => new Vector3();
-        internal Vector3 Scale => new Vector3(Math.Abs(transform.localScale.x), Math.Abs(transform.localScale.y), Math.Abs(transform.localScale.z));
+        internal Vector3 Scaled(Vector3 v)
+        {
+            var s = transform.localScale;
+            return new Vector3(v.x * Math.Abs(s.x), v.y * Math.Abs(s.y), v.z * Math.Abs(s.z));
+        }
     }
 
     public sealed class BoxCollider : Collider
     {
         public Vector3 center, size = new Vector3(1, 1, 1);
-        internal override Vector3 Center => transform.position + new Vector3(center.x * Scale.x, center.y * Scale.y, center.z * Scale.z);
-        internal override Vector3 HalfSize => new Vector3(size.x * Scale.x, size.y * Scale.y, size.z * Scale.z) / 2;
+        internal override Vector3 Center => transform.position + Scaled(center);
+        internal override Vector3 HalfSize => Scaled(size) / 2;
     }
 
     public sealed class SphereCollider : Collider
     {
         public Vector3 center;
         public float radius = 0.5f;
-        internal override Vector3 Center => transform.position + new Vector3(center.x * Scale.x, center.y * Scale.y, center.z * Scale.z);
-        internal override Vector3 HalfSize => Scale * radius;
+        internal override Vector3 Center => transform.position + Scaled(center);
+        internal override Vector3 HalfSize => Scaled(new Vector3(radius, radius, radius));
     }
 
     public sealed class Rigidbody : Component
