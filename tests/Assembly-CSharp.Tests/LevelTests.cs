@@ -4,15 +4,13 @@ using Xunit;
 
 public class LevelTests
 {
-    static Rigidbody Ball => Game.Ball;
-
     // The push of a tilt held for a quarter second, as velocity gained per second along x.
     static void AssertPush(string tilt, float expected)
     {
         Game.Do(tilt);
-        float v0 = Ball.velocity.x, t0 = Time.time;
+        float v0 = Game.Ball.velocity.x, t0 = Time.time;
         Game.Do("run 0.25");
-        Assert.Equal(expected, (Ball.velocity.x - v0) / (Time.time - t0), System.Math.Abs(expected) * 0.1);
+        Assert.Equal(expected, (Game.Ball.velocity.x - v0) / (Time.time - t0), System.Math.Abs(expected) * 0.1);
     }
 
     [Fact]
@@ -20,7 +18,7 @@ public class LevelTests
     {
         Game.ToLevel();
         AssertPush("tilt 0.2 0", -24);
-        Assert.Equal(Ball.velocity.magnitude / 50, GameObject.Find("ballRollingSoundObj").audio.volume, 0.015);
+        Assert.Equal(Game.Ball.velocity.magnitude / 50, GameObject.Find("ballRollingSoundObj").audio.volume, 0.015);
     }
 
     [Fact]
@@ -65,13 +63,13 @@ public class LevelTests
     public void GravityIsStrongAboveTheGroundAndNormalNearIt()
     {
         Game.ToLevel();
-        Ball.position = new Vector3(0, 3, 0);
+        Game.Ball.position = new Vector3(0, 3, 0);
         Game.Do("run 0.05");
         Assert.Equal(-370, Physics.gravity.y);
         Game.Do("run 0.5");
         Assert.Equal(-9.81f, Physics.gravity.y);
         ballScript.ballType = BALL_TYPE.FOOTBALL;
-        Ball.position = new Vector3(0, 3, 0);
+        Game.Ball.position = new Vector3(0, 3, 0);
         Game.Do("run 0.05");
         Assert.Equal(-110, Physics.gravity.y);
     }
@@ -80,11 +78,11 @@ public class LevelTests
     public void RaycastGuardBringsBackABallThatPassedThroughAWall()
     {
         Game.ToLevel();
-        Ball.position = new Vector3(9, 0.25f, 5);
+        Game.Ball.position = new Vector3(9, 0.25f, 5);
         Game.Do("run 0.05");
-        Ball.position = new Vector3(13, 0.25f, 5);
+        Game.Ball.position = new Vector3(13, 0.25f, 5);
         Game.Do("run 0.05");
-        Assert.InRange(Ball.position.x, 9, 10);
+        Assert.InRange(Game.Ball.position.x, 9, 10);
     }
 
     [Fact]
@@ -98,9 +96,9 @@ public class LevelTests
         Game.Do("tap 300 300", "tap 950 270", "tilt 0.5 0", "run 1");
         foreach (var shown in new[] { "\"Game Paused [ Level: 1 ]\"", "\"Resume\"", "\"Restart\"", "\"Settings\"", "\"Main Menu\"" })
             Assert.Contains(shown, Game.Drawn);
-        Assert.Equal(new Vector3(0, 0.25f, 0), Ball.position);
+        Assert.Equal(new Vector3(0, 0.25f, 0), Game.Ball.position);
         Game.Do("tap 800 170", "run 0.2");
-        Assert.True(Ball.velocity.x < 0);
+        Assert.True(Game.Ball.velocity.x < 0);
         Game.Do("key Escape", "run 1");
         Assert.Contains("\"Resume\"", Game.Drawn);
         Game.Do("key Escape", "pause", "resume", "run 1");
@@ -133,16 +131,16 @@ public class LevelTests
         Game.ToLevel();
         Assert.Matches(@"^sound ballSmallBig\s+sound ballSmallBig\s+sound hole2?\s+$", Game.Do("tilt 0.5 0", "run 0.6"));
         Assert.Equal(1, mainMenu.holeFallVal);
-        Assert.InRange(Ball.position.x, -0.5f, 0);
+        Assert.InRange(Game.Ball.position.x, -0.5f, 0);
         Game.ToLevel();
         Assert.Contains("sound waterSplash", Game.Do("tilt 0 0.5", "run 1", "tilt 0 0"));
-        Assert.True(Ball.position.y < 0);
+        Assert.True(Game.Ball.position.y < 0);
         Game.Do("run 1.5");
-        Assert.Equal((1, new Vector3(0, 0.25f, 0)), (mainMenu.waterFallVal, Ball.position));
+        Assert.Equal((1, new Vector3(0, 0.25f, 0)), (mainMenu.waterFallVal, Game.Ball.position));
         Game.Do("tilt -0.5 0.5", "run 0.2");
-        Assert.True(Ball.position.x > 1);
+        Assert.True(Game.Ball.position.x > 1);
         Game.Do("run 0.1");
-        Assert.InRange(Ball.position.x, 0, 1);
+        Assert.InRange(Game.Ball.position.x, 0, 1);
         Assert.Equal((0, 1), (mainMenu.holeFallVal, mainMenu.waterFallVal));
         Assert.Contains("sound steelBallCol", Game.Do("tilt 0 -0.5", "run 1"));
     }
@@ -208,9 +206,9 @@ public class LevelTests
         Assert.Equal(paused, Time.time);
         Game.Do("tap 800 170", "tilt -0.5 0", "run 1.5", "tilt 0.5 0");
         Assert.Contains("\"Level 1 Complete\"", Game.Drawn);
-        float done = Time.time, x = Ball.position.x;
+        float done = Time.time, x = Game.Ball.position.x;
         Game.Do("run 0.5");
         Assert.Equal(done + 0.5f, Time.time, 0.01);
-        Assert.True(Ball.position.x < x - 1);
+        Assert.True(Game.Ball.position.x < x - 1);
     }
 }
