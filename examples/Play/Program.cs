@@ -2,6 +2,7 @@
 // the player's commands from standard input, one a line, printing what the engine logs.
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -9,26 +10,38 @@ using UnityEngine;
 public static class Program
 {
     static int logged;
+    static string prefsFile;
 
     public static void Main()
     {
-        Start();
+        Start(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "LabyrinthGame", "prefs.json"));
+        // Unity seeds its Random differently at each start.
+        UnityEngine.Random.seed = Environment.TickCount;
         Console.Write(NewLog());
         string line;
         while (!Quit && (line = Console.ReadLine()) != null)
             if (line.Trim() != "") Console.Write(Command(line));
+        End();
     }
 
     public static bool Quit => StandIn.Log.Contains("quit");
 
-    public static void Start()
+    // A start reads the stored PlayerPrefs from prefs, when given, and the end writes them back.
+    public static void Start(string prefs = null)
     {
         CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         StandIn.Reset();
+        prefsFile = prefs;
+        if (prefs != null) StandIn.ReadPrefs(prefs);
         logged = 0;
         Scenes.Register();
         Application.LoadLevel("splash");
         StandIn.Frame();
+    }
+
+    public static void End()
+    {
+        if (prefsFile != null) StandIn.WritePrefs(prefsFile);
     }
 
     // Runs one command and gives what it prints.

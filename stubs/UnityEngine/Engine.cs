@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Text.Json;
 
 namespace UnityScript.Lang
 {
@@ -57,6 +58,23 @@ namespace UnityEngine
             Physics.gravity = new Vector3(0, -9.81f, 0);
             Screen.width = 1080; Screen.height = 640;
             Random.seed = 0;
+        }
+
+        // PlayerPrefs last between runs, as in Unity: the host reads them from the player's file at
+        // the game's start and writes them back at its end, each value under its type's name.
+        public static void ReadPrefs(string file)
+        {
+            if (!File.Exists(file)) return;
+            foreach (var (type, stored) in JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, JsonElement>>>(File.ReadAllText(file)))
+                foreach (var (key, v) in stored)
+                    PlayerPrefs.values[key] = type == "Int32" ? v.GetInt32() : type == "Single" ? v.GetSingle() : (object)v.GetString();
+        }
+
+        public static void WritePrefs(string file)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, JsonSerializer.Serialize(PlayerPrefs.values.GroupBy(p => p.Value.GetType().Name)
+                .ToDictionary(g => g.Key, g => g.ToDictionary(p => p.Key, p => p.Value))));
         }
 
         public static void Press(float x, float y) => Pointer(1, x, y);
@@ -339,7 +357,7 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         static T Get<T>(string key, T defaultValue) => values.TryGetValue(key, out var v) && v is T stored ? stored : defaultValue;
         public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
         public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);

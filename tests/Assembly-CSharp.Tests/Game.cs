@@ -9,10 +9,10 @@ static class Game
     public static string Drawn => string.Join("\n", StandIn.Drawn);
 
     // From a fresh start, past the splash and startup scenes to the main menu; `before` runs
-    // before the main menu starts, as a former session's stored prefs would.
-    public static void ToMainMenu(System.Action before = null)
+    // before the main menu starts; prefs is the stored PlayerPrefs file, if any.
+    public static void ToMainMenu(System.Action before = null, string prefs = null)
     {
-        Program.Start();
+        Program.Start(prefs);
         before?.Invoke();
         Do("key Space", "run 1");
     }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -112,23 +113,23 @@ public class MenuTests
     [Fact]
     public void SettingsAreStoredAndReadBackAtTheNextStart()
     {
-        Game.ToMainMenu();
+        var prefs = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "prefs.json");
+        Game.ToMainMenu(prefs: prefs);
         Game.Do(Settings, "tap 180 240", "tilt 0.2 -0.1", "tap 807 250", "tap 800 385", "tap 272 483", "tap 926 483", "run 0.1");
         Assert.Contains("label \"Soccer Ball\"", Game.Drawn);
         Assert.Contains("label \"90\"", Game.Drawn);
         Assert.DoesNotContain("sound", Game.Do(Back));
-        mainMenu.calibration = new Vector2(0, 0);
-        mainMenu.sensitivity = 1.2f;
-        mainMenu.soundFxEnabled = true;
-        mainMenu.tiltViewEnabled = false;
-        ballScript.ballType = BALL_TYPE.CHROME;
-        Application.LoadLevel("mainMenu");
-        Game.Do("run 0.1");
+        Assert.Contains("quit", Game.Do("key Escape"));
+        Program.End();
+        Game.ToMainMenu();
+        Assert.NotEqual(BALL_TYPE.FOOTBALL, ballScript.ballType);
+        Game.ToMainMenu(prefs: prefs);
         Assert.Equal((BALL_TYPE.FOOTBALL, 0.2f, -0.1f, false, true),
             (ballScript.ballType, mainMenu.calibration.x, mainMenu.calibration.y, mainMenu.soundFxEnabled, mainMenu.tiltViewEnabled));
         Assert.Equal(0.9f, mainMenu.sensitivity, 4);
         Game.Do(Settings, "tap 993 250");
         Assert.Equal(0f, PlayerPrefs.GetFloat("calibration_x", 1));
+        Directory.Delete(Path.GetDirectoryName(prefs), true);
     }
 
     [Fact]
