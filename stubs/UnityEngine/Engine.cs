@@ -244,6 +244,7 @@ namespace UnityEngine
                 if (body.useGravity) body.velocity += Physics.gravity * 0.02f;
                 body.velocity += body.force / body.mass * 0.02f;
                 body.force = Vector3.zero;
+                var start = body.position;
                 body.position += body.velocity * 0.02f;
                 var own = body.collider;
                 if (!own) continue;
@@ -267,6 +268,13 @@ namespace UnityEngine
                         foreach (var m in ScriptsOf(other.gameObject)) Send(m, message, own);
                         continue;
                     }
+                    // Pushed back out the way it came in: along the axis of least overlap among
+                    // those on which it did not overlap the box before this step, if any.
+                    Vector3 before = d + start - body.position;
+                    int came = -1;
+                    for (int i = 0; i < 3; i++)
+                        if (Math.Abs(before[i]) >= overlap[i] + Math.Abs(d[i]) && (came < 0 || overlap[i] < overlap[came])) came = i;
+                    if (came >= 0) axis = came;
                     var normal = new Vector3();
                     normal[axis] = d[axis] < 0 ? -1 : 1;
                     body.position += normal * overlap[axis];

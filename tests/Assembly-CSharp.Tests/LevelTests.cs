@@ -86,6 +86,16 @@ public class LevelTests
     }
 
     [Fact]
+    public void ABallRolledIntoACornerRestsThereOnTheFloorAndRollsOut()
+    {
+        Game.ToLevel();
+        Game.Do("tilt -0.5 -0.5", "run 2");
+        Assert.InRange((Game.Ball.position - new Vector3(9.75f, 0.25f, 9.75f)).magnitude, 0, 0.01);
+        Game.Do("tilt 0.3 0.3", "run 0.5");
+        Assert.InRange(Game.Ball.position.x, -10, 9);
+    }
+
+    [Fact]
     public void TapShowsThePauseButtonWhichOpensThePauseMenuAndTheGameStandsStill()
     {
         Game.ToLevel();
