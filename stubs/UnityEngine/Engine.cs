@@ -41,7 +41,7 @@ namespace UnityEngine
         static Vector2 pendingPointer;
         static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
-        internal static bool mouseDown, mouseHeld, mouseUp, pressOnButton;
+        internal static bool mouseDown, mouseHeld, mouseUp, pressOnButton, pressOnSlider;
         internal static Vector2 pointer, pressPoint;
         internal static Vector3 acceleration;
 
@@ -53,7 +53,7 @@ namespace UnityEngine
             now = levelStart = fixedNow = 0; frameCount = 0;
             Time.timeScale = 1; Time.deltaTime = 0;
             pointerEvent = 0; pendingKeys.Clear(); keysDown.Clear(); keysUp.Clear();
-            mouseDown = mouseHeld = mouseUp = pressOnButton = false;
+            mouseDown = mouseHeld = mouseUp = pressOnButton = pressOnSlider = false;
             acceleration = new Vector3();
             Physics.gravity = new Vector3(0, -9.81f, 0);
             Screen.width = 1080; Screen.height = 640;
@@ -96,7 +96,7 @@ namespace UnityEngine
             mouseDown = pointerEvent == 1;
             mouseUp = pointerEvent == 3;
             mouseHeld = mouseDown || pointerEvent == 2 || mouseHeld && !mouseUp;
-            if (mouseDown) { pressPoint = pointer; pressOnButton = false; }
+            if (mouseDown) { pressPoint = pointer; pressOnButton = pressOnSlider = false; }
             pointerEvent = 0;
             keysUp.Clear(); keysUp.UnionWith(keysDown);
             keysDown.Clear(); keysDown.UnionWith(pendingKeys);

@@ -47,11 +47,13 @@ namespace UnityEngine
             return true;
         }
 
+        // Follows a press that began inside it, wherever the pointer then goes, up to its ends.
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
         {
             var rect = Draw("slider", value.ToString("0.##"), position);
-            if ((StandIn.mouseHeld || StandIn.mouseUp) && rect.Contains(StandIn.pointer))
-                value = leftValue + (rightValue - leftValue) * (StandIn.pointer.x - rect.x) / rect.width;
+            if (StandIn.mouseDown && rect.Contains(StandIn.pointer)) StandIn.pressOnSlider = true;
+            if ((StandIn.mouseHeld || StandIn.mouseUp) && StandIn.pressOnSlider)
+                value = leftValue + (rightValue - leftValue) * Mathf.Clamp01((StandIn.pointer.x - rect.x) / rect.width);
             return value;
         }
 

@@ -115,9 +115,9 @@ public class MenuTests
     {
         var prefs = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "prefs.json");
         Game.ToMainMenu(prefs: prefs);
-        Game.Do(Settings, "tap 180 240", "tilt 0.2 -0.1", "tap 807 250", "tap 800 385", "tap 272 483", "tap 926 483", "run 0.1");
+        Game.Do(Settings, "tap 180 240", "tilt 0.2 -0.1", "tap 807 250", "swipe 800 385 1100 385", "tap 272 483", "tap 926 483", "run 0.1");
         Assert.Contains("label \"Soccer Ball\"", Game.Drawn);
-        Assert.Contains("label \"90\"", Game.Drawn);
+        Assert.Contains("label \"150\"", Game.Drawn);
         Assert.DoesNotContain("sound", Game.Do(Back));
         Assert.Contains("quit", Game.Do("key Escape"));
         Program.End();
@@ -126,7 +126,7 @@ public class MenuTests
         Game.ToMainMenu(prefs: prefs);
         Assert.Equal((BALL_TYPE.FOOTBALL, 0.2f, -0.1f, false, true),
             (ballScript.ballType, mainMenu.calibration.x, mainMenu.calibration.y, mainMenu.soundFxEnabled, mainMenu.tiltViewEnabled));
-        Assert.Equal(0.9f, mainMenu.sensitivity, 4);
+        Assert.Equal(1.5f, mainMenu.sensitivity, 4);
         Game.Do(Settings, "tap 993 250");
         Assert.Equal(0f, PlayerPrefs.GetFloat("calibration_x", 1));
         Directory.Delete(Path.GetDirectoryName(prefs), true);
