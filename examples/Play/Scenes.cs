@@ -5,7 +5,7 @@ using UnityEngine;
 
 static class Scenes
 {
-    // The objects built, by name, so that `look NAME` finds inactive ones too.
+    // The objects built, by name and by path from their root, so that `look NAME` finds inactive ones too.
     internal static readonly Dictionary<string, GameObject> Made = new Dictionary<string, GameObject>();
 
     public static void Register()
@@ -26,8 +26,10 @@ static class Scenes
         var g = new GameObject(name);
         g.transform.parent = parent;
         g.transform.localPosition = new Vector3(x, y, z);
-        return Made[name] = g;
+        return Made[name] = Made[PathOf(g.transform)] = g;
     }
+
+    static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
     // Slots 1 to 65, nine a page in 3 x 3, page n at x = n * 30 under levelThumbs.
     static void MainMenu()
@@ -42,7 +44,8 @@ static class Scenes
             slot.AddComponent<BoxCollider>().size = new Vector3(3, 2, 1);
             slot.AddComponent<Renderer>();
             Make("thumb", slot.transform).AddComponent<Renderer>();
-            Make("lock", slot.transform).AddComponent<Renderer>();
+            // Level 1 is always open, and mainMenu never touches its lock: the scene holds it off.
+            Make("lock", slot.transform).AddComponent<Renderer>().gameObject.SetActive(k > 0);
         }
     }
 
