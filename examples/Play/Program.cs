@@ -49,6 +49,7 @@ public static class Program
     {
         var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         var shown = new StringBuilder();
+        if (!Readable(w)) return "can't read: " + line + Environment.NewLine;
         switch (w[0])
         {
             case "run": Frames((int)Math.Round(N(w[1]) * 60)); break;
@@ -99,6 +100,13 @@ public static class Program
         if (r) s += $", renderer {(r.enabled ? "enabled" : "disabled")}, texture {(r.material.mainTexture ? r.material.mainTexture.name : "none")}, color {r.material.color}, offset {r.material.mainTextureOffset}";
         if (g.audio) s += $", volume {g.audio.volume:0.##}";
         return s;
+    }
+
+    // Whether the command has the arguments it takes: numbers, or for key a key's name.
+    static bool Readable(string[] w)
+    {
+        int count = w[0] switch { "run" or "key" => 1, "tap" or "tilt" => 2, "swipe" => 4, _ => 0 };
+        return w.Length > count && w.Skip(1).Take(count).All(a => w[0] == "key" ? Enum.TryParse<KeyCode>(a, out _) : float.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out _));
     }
 
     static float N(string s) => float.Parse(s, CultureInfo.InvariantCulture);
