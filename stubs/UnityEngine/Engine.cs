@@ -251,7 +251,7 @@ namespace UnityEngine
                 foreach (var other in colliders)
                 {
                     if (!other || !own || other == own || !other.isTrigger && other.rigidbody) continue;
-                    Vector3 d = own.Center - other.Center, overlap = own.HalfSize + other.HalfSize;
+                    Vector3 d = own.Center - other.Center, reach = own.HalfSize + other.HalfSize, overlap = reach;
                     int axis = 0;
                     for (int i = 0; i < 3; i++)
                     {
@@ -273,7 +273,7 @@ namespace UnityEngine
                     Vector3 before = d + start - body.position;
                     int came = -1;
                     for (int i = 0; i < 3; i++)
-                        if (Math.Abs(before[i]) >= overlap[i] + Math.Abs(d[i]) && (came < 0 || overlap[i] < overlap[came])) came = i;
+                        if (Math.Abs(before[i]) >= reach[i] && (came < 0 || overlap[i] < overlap[came])) came = i;
                     if (came >= 0) axis = came;
                     var normal = new Vector3();
                     normal[axis] = d[axis] < 0 ? -1 : 1;
