@@ -81,7 +81,7 @@ public static class Program
                 break;
             case "key": StandIn.Key(Enum.Parse<KeyCode>(w[1])); Frames(2); break;
             case "look":
-                if (w.Length > 1) shown.AppendLine(Look(line.Substring(5).Trim()));
+                if (w.Length > 1) shown.AppendLine(Look(string.Join(" ", w.Skip(1))));
                 else foreach (var l in StandIn.Drawn) shown.AppendLine(l);
                 break;
             default: return "unknown command: " + line + Environment.NewLine;
