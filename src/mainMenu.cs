@@ -619,6 +619,8 @@ public class mainMenu : MonoBehaviour {
                     // throws. The value read comes from lineHit, the hit stored by the last press.
                     curInfoLevel = System.Int32.Parse(lineHit.collider.name)-1;
                     curScreen = CUR_SCREEN.LEVEL_INFO;
+                    // levelSelectGui, and so handleTouchEvents, no longer runs to see this release.
+                    levelSelTouchReleased = true;
                     int thumbParentX = 30;
                     levelSelThumbParent.transform.position = new Vector3(thumbParentX, levelSelThumbParent.transform.position.y, levelSelThumbParent.transform.position.z);
                 }

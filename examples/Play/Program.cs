@@ -63,11 +63,9 @@ public static class Program
                 float x1 = N(w[1]), y1 = N(w[2]), x2 = N(w[3]), y2 = N(w[4]);
                 StandIn.Press(x1, y1);
                 StandIn.Frame();
-                for (int i = 1; i <= 6; i++)
+                for (int i = 1; i <= 5; i++)
                 {
-                    // Five frames of moving, then the finger rests a frame before it lifts.
-                    float part = Math.Min(i, 5) / 5f;
-                    StandIn.Drag(x1 + (x2 - x1) * part, y1 + (y2 - y1) * part);
+                    StandIn.Drag(x1 + (x2 - x1) * i / 5, y1 + (y2 - y1) * i / 5);
                     StandIn.Frame();
                 }
                 StandIn.Release(x2, y2);

@@ -77,6 +77,9 @@ public class MenuTests
         Assert.Contains("label \"Level: 1\"", Game.Drawn);
         Game.Do("key Escape", "run 0.1");
         Assert.Contains("label \"Select Level\"", Game.Drawn);
+        // A tap whose finger moves a little still opens the slot, and the page stays put after.
+        Game.Do("swipe 220 128 225 128", "run 0.1", "key Escape", "run 2");
+        Assert.Equal(0, GameObject.Find("levelThumbs").transform.position.x, 1);
         Game.TapSlot(2);
         Assert.Contains("load level4", Game.Do("tap 865 457", "run 0.1"));
         Assert.Equal(1, ballScript.curLevel);
