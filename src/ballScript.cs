@@ -396,11 +396,13 @@ public class ballScript : MonoBehaviour {
 					// Previous needs an index above 0. Next needs a later entry in levelArray and
 					// an index below unlockedLevelCount.
 					if(curLevel > 0 && GUI.Button(new Rect(0,nextPrevBtnPos,150*mul, 50*mul), string.Empty, prevLevelBtn)) {
+						if(!levelComplete) saveTotalTime();
 						playButtonClickSound();
 						loadingLevel = true;
 						loadPrevLevel();
 					} 
 					if(curLevel < levelArray.Length-1 && curLevel < mainMenu.unlockedLevelCount && GUI.Button(new Rect(mainMenu.SCREEN_WIDTH-110*mul,nextPrevBtnPos,110*mul, 50*mul), string.Empty, nextLevelBtn)) {
+						if(!levelComplete) saveTotalTime();
 						playButtonClickSound();
 						loadingLevel = true;
 						loadNextLevel();
