@@ -110,15 +110,15 @@ public class doorSwitch : MonoBehaviour
 				}
 			}
 			doorToOpen.animation.Play("doorOpen");
-			if ((bool)laserObject)
+			if (laserObject)
 			{
 				laserObject.renderer.enabled = true;
 			}
-			if ((bool)buttonObject)
+			if (buttonObject)
 			{
 				buttonObject.animation.Play("buttonAnim");
 			}
-			if ((bool)objToDisable)
+			if (objToDisable)
 			{
 				objToDisable.SetActive(false);
 			}
@@ -316,7 +316,7 @@ public class LogoSplash : MonoBehaviour
 		color.a = logoAlphaVal;
 		GUI.color = color;
 		// Centres the logo: on 1920x1080 with logoSize 540, x = 690 and y = 270.
-		GUI.DrawTexture(new Rect((float)(Screen.width - logoSize >> 1), (float)(Screen.height - logoSize >> 1), (float)logoSize, (float)logoSize), logoImage);
+		GUI.DrawTexture(new Rect(Screen.width - logoSize >> 1, Screen.height - logoSize >> 1, logoSize, logoSize), logoImage);
 		Color color2 = GUI.color;
 		color2.a = 1f;
 		// Restores full alpha so the "Loading..." label on the next pass is not faded.

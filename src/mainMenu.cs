@@ -576,7 +576,7 @@ public class mainMenu : MonoBehaviour {
                 levelSelThumbParent.transform.position = new Vector3(sliderPos, levelSelThumbParent.transform.position.y, levelSelThumbParent.transform.position.z);
             }
             else {
-                if (((curLevelSelectScreen == System.Convert.ToInt32((totalLevelCount / 9))) 
+                if (((curLevelSelectScreen == (totalLevelCount / 9)) 
                             && (touchValue > 0))) {
                     float sliderPos = (levelSelThumbParent.transform.position.x - (touchValue / 60));
                     levelSelThumbParent.transform.position = new Vector3(sliderPos, levelSelThumbParent.transform.position.y, levelSelThumbParent.transform.position.z);

@@ -14,7 +14,7 @@ public class rotateObject : UnityEngine.MonoBehaviour
     {
         if (UnityEngine.Time.timeScale == 0) return;
         // Rotates 7 degrees per second per unit of rotationDir, independent of frame rate.
-        transform.Rotate(((float)7) * rotationDir * UnityEngine.Time.deltaTime);
+        transform.Rotate(7 * rotationDir * UnityEngine.Time.deltaTime);
     }
     
     public virtual void Main()

@@ -14,8 +14,7 @@ public class startup : UnityEngine.MonoBehaviour
         mainMenu.retinaDisplay = true;
         mainMenu.SCREEN_WIDTH = 1080;
         mainMenu.SCREEN_HEIGHT = 640;
-        // Gives the prefix "2x/".
-        mainMenu.resourcePrefix = (string)"2x" + '/';
+        mainMenu.resourcePrefix = "2x/";
         mainMenu.mul = 2;
     }
     
@@ -23,8 +22,8 @@ public class startup : UnityEngine.MonoBehaviour
     {
         UnityEngine.Application.targetFrameRate = 60;
         // Keeps the rolling-sound object alive through the level load below.
-        UnityEngine.Object.DontDestroyOnLoad(UnityEngine.GameObject.Find((string)"ballRollingSoundObj" as string));
-        UnityEngine.Application.LoadLevel(((string)"mainMenu"));
+        UnityEngine.Object.DontDestroyOnLoad(UnityEngine.GameObject.Find("ballRollingSoundObj"));
+        UnityEngine.Application.LoadLevel("mainMenu");
     }
     
     public virtual void Main()
