@@ -24,9 +24,9 @@ public class bizliAnim : MonoBehaviour
 		}
 		// Frame index steps every 0.06 s and wraps over the 18 textures: at Time.time 1.2, 1.2 /
 		// 0.06 = 20, and 20 % 18 = 2.
-		int num = (int)(Time.time / changeInterval);
-		num %= bizliTex.Length;
-		renderer.material.mainTexture = bizliTex[num];
+		int frame = (int)(Time.time / changeInterval);
+		frame %= bizliTex.Length;
+		renderer.material.mainTexture = bizliTex[frame];
 	}
 	public virtual void Main()
 	{
@@ -226,11 +226,11 @@ public class PulseAlpha : MonoBehaviour
 	}
 	public virtual void Update()
 	{
-		float num = Mathf.PingPong(Time.time, 0.6f);
+		float alpha = Mathf.PingPong(Time.time, 0.6f);
 		// PingPong over 0.6 divided by 0.5 gives alpha from 0 up to 1.2 and back every 1.2 s.
-		num /= 0.5f;
+		alpha /= 0.5f;
 		Color color = thisRenderer.material.color;
-		color.a = num;
+		color.a = alpha;
 		thisRenderer.material.color = color;
 	}
 }
@@ -317,10 +317,10 @@ public class LogoSplash : MonoBehaviour
 		GUI.color = color;
 		// Centres the logo: on 1920x1080 with logoSize 540, x = 690 and y = 270.
 		GUI.DrawTexture(new Rect(Screen.width - logoSize >> 1, Screen.height - logoSize >> 1, logoSize, logoSize), logoImage);
-		Color color2 = GUI.color;
-		color2.a = 1f;
+		color = GUI.color;
+		color.a = 1f;
 		// Restores full alpha so the "Loading..." label on the next pass is not faded.
-		GUI.color = color2;
+		GUI.color = color;
 	}
 	public virtual void Update()
 	{

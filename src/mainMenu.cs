@@ -748,9 +748,8 @@ public class mainMenu : MonoBehaviour {
             colorMod.a = alphaVal;
             GUI.color = colorMod;
             GUI.DrawTexture(new Rect((SCREEN_WIDTH - (204 * mul)), (221 * mul), (153 * mul), (38 * mul)), unlockPrevLevelsText);
-            alphaVal = 1f;
             colorMod = GUI.color;
-            colorMod.a = alphaVal;
+            colorMod.a = 1f;
             GUI.color = colorMod;
         }
         if (((curInfoLevel > 0) 
@@ -805,9 +804,8 @@ public class mainMenu : MonoBehaviour {
         GUI.Label(new Rect(ballSelectionX, (ballSelectionY + (36 * mul)), (150 * mul), (20 * mul)), selectedBallName, ballSelectTextStyle);
         // With alpha 0, the four buttons below are invisible hit areas over the drawn ball
         // picture.
-        float alphaVal = 0;
         Color colorMod = GUI.color;
-        colorMod.a = alphaVal;
+        colorMod.a = 0;
         GUI.color = colorMod;
         if (GUI.Button(new Rect((15 * mul), (SCREEN_HEIGHT - (225 * mul)), (50 * mul), (50 * mul)), "")) {
             playButtonClickSound();
@@ -825,9 +823,8 @@ public class mainMenu : MonoBehaviour {
             playButtonClickSound();
             changeBallSelection(3);
         }
-        alphaVal = 1f;
         colorMod = GUI.color;
-        colorMod.a = alphaVal;
+        colorMod.a = 1f;
         GUI.color = colorMod;
         // The cross is offset by (acceleration - calibration) * 60*mul, with x subtracted and y
         // added. For example, a 0.25 x difference at mul 1 moves it 15 units left.
@@ -860,16 +857,14 @@ public class mainMenu : MonoBehaviour {
             PlayerPrefs.SetFloat("calibration_x", 0);
             PlayerPrefs.SetFloat("calibration_y", 0);
         }
-        alphaVal = 0;
         colorMod = GUI.color;
-        colorMod.a = alphaVal;
+        colorMod.a = 0;
         GUI.color = colorMod;
         // The slider is drawn invisible so that only the custom back and thumb textures below
         // show. Its range is 0.3 to 1.5.
         sensitivity = GUI.HorizontalSlider(new Rect((SCREEN_WIDTH - (255 * mul)), (175 * mul), (230 * mul), (35 * mul)), sensitivity, 0.3f, 1.5f);
-        alphaVal = 1f;
         colorMod = GUI.color;
-        colorMod.a = alphaVal;
+        colorMod.a = 1f;
         GUI.color = colorMod;
         GUI.DrawTexture(new Rect((SCREEN_WIDTH - (255 * mul)), (171 * mul), (233 * mul), (24 * mul)), sensitivitySliderBack);
         // Thumb x is 202*mul*(sensitivity-0.3)/1.2, so 0.3 gives 0, 1.2 gives 151.5*mul and 1.5
@@ -883,18 +878,16 @@ public class mainMenu : MonoBehaviour {
             curScreen = CUR_SCREEN.MAIN_MENU;
             playButtonClickSound();
         }
-        alphaVal = 0;
         colorMod = GUI.color;
-        colorMod.a = alphaVal;
+        colorMod.a = 0;
         GUI.color = colorMod;
         // The hit area is 10*mul taller than the drawn toggle.
         if (GUI.Button(new Rect((SCREEN_WIDTH - (255 * mul) + (122 * mul)), (220 * mul), (112 * mul), (33 * mul + (10 * mul))), "")) {
             soundFxEnabled = !soundFxEnabled;
             PlayerPrefs.SetInt("soundFxEnabled", ((soundFxEnabled) ? 1 : 0));
         }
-        alphaVal = 1f;
         colorMod = GUI.color;
-        colorMod.a = alphaVal;
+        colorMod.a = 1f;
         GUI.color = colorMod;
         GUI.Label(new Rect((SCREEN_WIDTH - (255 * mul)), (225 * mul), (300 * mul), (33 * mul)), "Sound FX", mediumTextStyle);
         if (soundFxEnabled) {
@@ -903,9 +896,8 @@ public class mainMenu : MonoBehaviour {
         else {
             GUI.DrawTexture(new Rect((SCREEN_WIDTH - (255 * mul) + (122 * mul)), (225 * mul), (112 * mul), (33 * mul)), soundFxOffTex);
         }
-        alphaVal = 0;
         colorMod = GUI.color;
-        colorMod.a = alphaVal;
+        colorMod.a = 0;
         GUI.color = colorMod;
         // The 3D Tilt toggle reuses the Sound FX on/off textures.
         if (GUI.Button(new Rect((80 * mul), (220 * mul), (112 * mul), (33 * mul + (10 * mul))), "")) {
@@ -913,9 +905,8 @@ public class mainMenu : MonoBehaviour {
             PlayerPrefs.SetInt("tiltViewEnabled", ((tiltViewEnabled == false) 
                             ? 0 : 1));
         }
-        alphaVal = 1f;
         colorMod = GUI.color;
-        colorMod.a = alphaVal;
+        colorMod.a = 1f;
         GUI.color = colorMod;
         GUI.Label(new Rect((18 * mul), (225 * mul), (100 * mul), (33 * mul)), "3D Tilt", mediumTextStyle);
         if (tiltViewEnabled) {
@@ -1066,16 +1057,14 @@ public class mainMenu : MonoBehaviour {
         infoTextStyle.normal.textColor = Color.white;
         GUI.Label(new Rect(0, 0, SCREEN_WIDTH, SCREEN_HEIGHT), aboutTextString, infoTextStyle);
         GUI.Label(new Rect((SCREEN_WIDTH - (37 * mul)), (SCREEN_HEIGHT - (100 * mul)), (50 * mul), (50 * mul)), "\u00BB", levelTimeText);
-        float alphaVal = 0;
         Color colorMod = GUI.color;
-        colorMod.a = alphaVal;
+        colorMod.a = 0;
         GUI.color = colorMod;
         if (GUI.Button(new Rect((SCREEN_WIDTH - (300 * mul)), (SCREEN_HEIGHT - (115 * mul)), (280 * mul), (45 * mul)), "")) {
             Application.OpenURL("http://www.northwindgames.example/");
         }
-        alphaVal = 1f;
         colorMod = GUI.color;
-        colorMod.a = alphaVal;
+        colorMod.a = 1f;
         GUI.color = colorMod;
         if (GUI.Button(new Rect((SCREEN_WIDTH - (270 * mul)), (backBtnRect.y + (5 * mul)), (270 * mul), BUTTON_H), "Rate this Game", btnStyle)) {
             Application.OpenURL("market://details?id=com.northwindgames.LabyrinthGame");
