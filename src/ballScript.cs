@@ -95,7 +95,7 @@ public class ballScript : MonoBehaviour {
 		// Spawn point is the ball's position at level start and is reused for every respawn.
 		spawnPoint = thisTransform.position;
 		
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		//defaults
 		gamePaused = false;
@@ -268,9 +268,8 @@ public class ballScript : MonoBehaviour {
 						playButtonClickSound();
 					} else resumeGameNow();
 				} else {					
-					// -2 is SleepTimeout.SystemSetting, letting the device sleep while paused; -1
-					// (NeverSleep) is used during play.
-					Screen.sleepTimeout = -2;
+					// SystemSetting lets the device sleep while paused; NeverSleep is used during play.
+					Screen.sleepTimeout = SleepTimeout.SystemSetting;
 					pauseGameNow(); 
 				}
 			}
@@ -415,7 +414,7 @@ public class ballScript : MonoBehaviour {
 				if (GUI.Button(pauseBtnRect, string.Empty, pauseBtnStyle))
 				{
 					playButtonClickSound();
-					Screen.sleepTimeout = -2;
+					Screen.sleepTimeout = SleepTimeout.SystemSetting;
 					pauseGameNow(); 
 				}
 		}
@@ -616,7 +615,7 @@ public class ballScript : MonoBehaviour {
 	}
 	
 	public virtual void resumeGameNow() {
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		// With tilt view off, the camera is put back level.
 		if(!mainMenu.tiltViewEnabled) camParentObjTransform.rotation = Quaternion.identity; //need to reset
 		playButtonClickSound();
@@ -663,7 +662,7 @@ public class ballScript : MonoBehaviour {
         } else {
             if(!gamePaused) {
             	if(!levelComplete) {
-					Screen.sleepTimeout = -2;
+					Screen.sleepTimeout = SleepTimeout.SystemSetting;
 					pauseGameNow();
 				}
             } 
